@@ -219,8 +219,7 @@ namespace MeldeFen
       this.textBox1.FontWeight = newFormat.FontWeight;
       this.textBox1.FontStyle = newFormat.FontStyle;
       this.textBox1.TextAlignment = newFormat.Alignment;
-      // the text box foreground is always set to black here
-      this.textBox1.Foreground = new SolidColorBrush(Colors.Black);
+      this.textBox1.Foreground = new SolidColorBrush(newFormat.ForegroundColor);
       // Underline is applied here and again by UpdateUnderline through UpdateSelection below.
       this.textBox1.TextDecorations = newFormat.Underline ? TextDecorations.Underline : null;
       UpdateSelection();
