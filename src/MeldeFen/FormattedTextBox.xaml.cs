@@ -25,8 +25,8 @@ namespace MeldeFen
         new UIPropertyMetadata(null, OnFormattedTextPropertyChanged));
 
     /// <summary>
-    /// Replacing this object rewrites the text box, but the PropertyChanged handler stays on the
-    /// object created in the constructor only.
+    /// Replacing this object rewrites the text box and moves the PropertyChanged handler to the
+    /// new object.
     /// </summary>
     public LorsarixFormattedText FormattedText
     {
@@ -65,7 +65,7 @@ namespace MeldeFen
       // populate available font names; we can sort in XAML
       this._cmbFontFamilies.ItemsSource = FontUtils.Families.OrderBy(fontFamily => fontFamily.Source);
       // Assigning here fires OnFormattedTextPropertyChanged, which copies these values into
-      // textBox1 before the handler below is attached.
+      // textBox1 and then attaches the PropertyChanged handler.
       FormattedText = new LorsarixFormattedText()
       {
         Text = "",
@@ -77,7 +77,6 @@ namespace MeldeFen
         ForegroundColor = Colors.Black,
         Underline = true
       };
-      FormattedText.PropertyChanged += FormattedText_PropertyChanged;
       // Runs after the handler is attached, so alignment writes made by UpdateTextAlignment reach
       // FormattedText_PropertyChanged.
       UpdateSelection();
@@ -195,8 +194,13 @@ namespace MeldeFen
       var fe = source as FormattedTextBox;
       if (fe != null)
       {
+        var oldFormat = (LorsarixFormattedText)e.OldValue;
+        if (oldFormat != null)
+          oldFormat.PropertyChanged -= fe.FormattedText_PropertyChanged;
         var newFormat = (LorsarixFormattedText)e.NewValue;
         fe.UpdateFromFormattedText(newFormat);
+        if (newFormat != null)
+          newFormat.PropertyChanged += fe.FormattedText_PropertyChanged;
       }
     }
 
@@ -358,11 +362,14 @@ namespace MeldeFen
 
     private void UpdateSelectedColor()
     {
+      if (this.FormattedText != null)
         this.colorPicker.SelectedColor = this.FormattedText.ForegroundColor;
     }
 
     private void UpdateUnderline()
     {
+      if (FormattedText == null)
+        return;
       if (FormattedText.Underline)
       {
         textBox1.TextDecorations = TextDecorations.Underline;
