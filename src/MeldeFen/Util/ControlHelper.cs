@@ -13,7 +13,7 @@ namespace MeldeFen.Util
       if (textBox == null)
         return;
 
-      int carotPosition = textBox.CaretIndex;
+      int caretPosition = textBox.CaretIndex;
       // With the caret past the start the text is inserted at the caret; at 0 the box is focused
       // first and the caret re-read.
       if (textBox.CaretIndex > 0)
@@ -24,11 +24,11 @@ namespace MeldeFen.Util
       else
       {
         textBox.Focus();
-        carotPosition = textBox.CaretIndex;
+        caretPosition = textBox.CaretIndex;
         textBox.Text = textBox.Text.Insert(textBox.CaretIndex, stringToInsert);
       }
       // NOW restore the caret to proper position, as it gets invalidated by our manipulation of the control text
-      textBox.CaretIndex = carotPosition + stringToInsert.Length;
+      textBox.CaretIndex = caretPosition + stringToInsert.Length;
 
     }
 
