@@ -236,8 +236,7 @@ namespace MeldeFen
       var fe = source as FormattedTextBox;
       if (fe != null)
       {
-        ContextMenu newContextMenu = (System.Windows.Controls.ContextMenu)e.NewValue;
-        fe.textBox1.ContextMenu = newContextMenu;
+        fe.textBox1.ContextMenu = (System.Windows.Controls.ContextMenu)e.NewValue;
       }
     }
 
@@ -403,7 +402,7 @@ namespace MeldeFen
       {
         if (this.FormattedText != null)
         {
-          // Sizes above MaxFontSize are clamped, e.g. 50000 becomes 35791.
+          // Sizes above MaxFontSize are clamped to it, e.g. 50000.
           if (parseSize <= Definitions.MaxFontSize) this.FormattedText.FontSize = parseSize;
           else FormattedText.FontSize = Definitions.MaxFontSize;
         }
